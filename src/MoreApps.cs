@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class MoreApps : MonoBehaviour {
+
+	void ShowMoreApps () 
+	{
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class Play : MonoBehaviour {
+
+	public MenuManager menuManager;
+		
+	void StartGame () {
+		
+		menuManager.CloseEverything();
+	}
+}

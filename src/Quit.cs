@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class Quit : MonoBehaviour {
+	
+	
+	void QuitGame () {
+		Application.Quit();
+		
+	}
+}

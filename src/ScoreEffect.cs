@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ScoreEffect : MonoBehaviour {
+	
+	
+	void EffectInPosition () {
+		
+		Destroy (this.gameObject);
+	}
+}
