@@ -69,7 +69,7 @@ public class Facebook2 : MonoBehaviour
 		};
 	}
 	
-	public UpdateLife updateLifeScript;
+	public NewLifeCountdown updateLifeScript;
 	public string szGiftLifeMessage = "Enjoy this free life in Trina Crusha!";
 	public string szGiftLifeTitle = "Enjoy this free life!";
 	public string szGiftData = "LifeGift";

@@ -145,10 +145,14 @@ public class GameManager : MonoBehaviour {
 	{
 		Time.timeScale = 1;
 		Board.GamePaused = false;
+		pausePanel.Play(false);
 	}
 	
 	void Pause()
 	{
+		Time.timeScale = 0;
+		Board.GamePaused = true;
+		pausePanel.Play(true);
 	}
 	
 	void TimeOut()
@@ -199,10 +203,24 @@ public class GameManager : MonoBehaviour {
 	IEnumerator ClearMessage()
 	{
 		yield return new WaitForSeconds(GameManager.messageTime);
+		if(bIgnoreLastMessage)
+		{
+			bIgnoreLastMessage = false;
+		}
+		else
+		{
+			messageLabel.text = "";
+			bShowingMessage = false;
+		}
 	}
 	void ShowMessage(string message)
 	{
 		if(bShowingMessage) return;
+		bShowingMessage = true;
+		messageLabel.text = message;
+		audio.PlayOneShot(messageSound);
+		animatedBubble.Play();
+		StartCoroutine(ClearMessage());
 	}	
 	
 	void LevelStarted(bool ingredients, bool timeBased)
@@ -225,6 +243,15 @@ public class GameManager : MonoBehaviour {
 			s = "Timed Match";
 		}
 		ShowMessage(s);
+		
+		if(Board.BoardNumber >= 1 && Board.BoardNumber <= 4)
+		{
+			tutorial.SendMessage("Level"+Board.BoardNumber);
+		}
+		if(Board.BoardNumber == 1)
+		{
+			StartCoroutine(CheckForClick());
+		}
 		
 		if(timeBased)
 		{

@@ -1,8 +1,10 @@
 using UnityEngine;
+using ChartboostSDK;
 
 public class MoreApps : MonoBehaviour {
 
 	void ShowMoreApps () 
 	{
+		Chartboost.showMoreApps(CBLocation.Default);
 	}
 }

@@ -124,7 +124,7 @@ public class NewLifeCountdown : MonoBehaviour {
 		lifeRegenTime = 5;
 	}
 
-	void UpdateText()
+	public void UpdateText()
 	{
 		lifeText.text = "" + PlayerPrefs.GetInt("UserLife");
 	}

@@ -17,7 +17,7 @@ public class Tutorial : MonoBehaviour
 
     void Start()
     {
-        if (board.boardNumber == 1)
+        if (Board.BoardNumber == 1)
         {
         }
     }

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ChangeEffectText : MonoBehaviour {
+	public void ChangeText(string text)
+	{
+		GetComponentInChildren<UILabel>().text = text;
+	}
+}
