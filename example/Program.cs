@@ -20,7 +20,8 @@ public static class Program
 			string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 			if (w.Length == 0) continue;
 			if (w[0] == "quit") break;
-			Run(w, string.Join(" ", w.Skip(3)));
+			if ((w[0] == "send" || w[0] == "inspect") && Engine.Find(w[1]) == null) Console.WriteLine("no object " + w[1]);
+			else Run(w, string.Join(" ", w.Skip(3)));
 			Engine.Frame(FrameTime);
 		}
 	}

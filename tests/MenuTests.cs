@@ -111,6 +111,6 @@ public class MenuTests
 		Engine.LoadScene("menu");
 		Frame();
 		Assert.True(input != null);
-		Assert.Single(Engine.objects.Where(o => o.GetComponent<MyInputBehavior>() != null));
+		Assert.Single(Engine.objects, o => o.GetComponent<MyInputBehavior>() != null);
 	}
 }
