@@ -50,7 +50,7 @@ public static class Program
 				int i;
 				if (int.TryParse(w[2], out i)) PlayerPrefs.SetInt(w[1], i); else PlayerPrefs.SetString(w[1], w[2]);
 				break;
-			case "load": Application.LoadLevel(w[1]); break;
+			case "load": Engine.LoadScene(w[1]); break;
 			case "show": Show(); break;
 			case "inspect": Inspect(Engine.Find(w[1])); break;
 			default: Console.WriteLine("unknown command: " + w[0]); break;

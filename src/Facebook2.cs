@@ -11,9 +11,12 @@ public class Facebook2 : MonoBehaviour
 	private event System.Action initCallback;
 
 	static bool bInited;
+	System.Action<UserProfile, string> onLoginFinished;
+	System.Action<Provider, string, List<string>, string> onInviteFinished;
+	System.Action<Provider, SocialPageData<UserProfile>, string> onGetContactsFinished;
 	void Start()
 	{
-		ProfileEvents.OnLoginFinished += (UserProfile profile, string str) => {
+		ProfileEvents.OnLoginFinished += onLoginFinished = (UserProfile profile, string str) => {
 
 		FBSettings.FrictionlessRequests = true;
 
@@ -23,10 +26,11 @@ public class Facebook2 : MonoBehaviour
 
 			if (initCallback != null)
 				initCallback();
+			initCallback = null;
 			
 		FB.API("me/objects/chocolate_crunch:life", Facebook.HttpMethod.GET, (result => {
 
-			if (!string.IsNullOrEmpty(result.Error))
+			if (string.IsNullOrEmpty(result.Error))
 			{
 				Debug.Log ("Someone gave you a life");
 				PlayerPrefs.SetInt("UserLife", PlayerPrefs.GetInt("UserLife") + 1);
@@ -35,7 +39,7 @@ public class Facebook2 : MonoBehaviour
 		
 		FB.API("me/objects/chocolate_crunch:life", Facebook.HttpMethod.GET, (result => {
 			
-			if (!string.IsNullOrEmpty(result.Error))
+			if (string.IsNullOrEmpty(result.Error))
 			{
 				Debug.Log ("someone requested a life: " + result.Text);
 
@@ -46,14 +50,16 @@ public class Facebook2 : MonoBehaviour
 
 		numberUsersInvited = PlayerPrefs.GetInt("UsersInvited");
 
-		ProfileEvents.OnInviteFinished += (Provider UserProfile, string name, List<string> peoples, string other) => {
+		ProfileEvents.OnInviteFinished += onInviteFinished = (Provider UserProfile, string name, List<string> peoples, string other) => {
 			numberUsersInvited++;
 
 			if (numberUsersInvited >= 3)
 			{
+				numberUsersInvited = 0;
 				PlayerPrefs.SetInt("UserLife", PlayerPrefs.GetInt("UserLife") + 1);
 				updateLifeScript.UpdateText();
 			}
+			PlayerPrefs.SetInt("UsersInvited", numberUsersInvited);
 		};
 
 		if (!bInit)
@@ -62,7 +68,7 @@ public class Facebook2 : MonoBehaviour
 			SoomlaProfile.Initialize();
 		}
 
-		ProfileEvents.OnGetContactsFinished += (provid, profileList, other)=>{
+		ProfileEvents.OnGetContactsFinished += onGetContactsFinished = (provid, profileList, other)=>{
 			
 			userProfile = profileList;
 			
@@ -80,6 +86,9 @@ public class Facebook2 : MonoBehaviour
 	
 	void OnDestroy()
 	{
+		ProfileEvents.OnLoginFinished -= onLoginFinished;
+		ProfileEvents.OnInviteFinished -= onInviteFinished;
+		ProfileEvents.OnGetContactsFinished -= onGetContactsFinished;
 	}
 	
 	

@@ -52,8 +52,8 @@ public class GameManager : MonoBehaviour {
 	public Animation animatedBubble;
 	
 	public AudioClip messageSound;
-	static bool bShowingMessage = false;
-	static bool bIgnoreLastMessage = false;
+	bool bShowingMessage = false;
+	bool bIgnoreLastMessage = false;
 	
 	public AudioClip gameOverClip;
 	
@@ -173,7 +173,6 @@ public class GameManager : MonoBehaviour {
 		
 		audio.PlayOneShot(winSound);	
 		ShowMessage("Level\nComplete! :D");
-		PlayerPrefs.SetInt("Level"+PlayerPrefs.GetInt("currentLevel")+"HighScore", nCurrentScore);
 		StartCoroutine(DoLevelCleared());
 	}
 	
@@ -325,6 +324,7 @@ public class GameManager : MonoBehaviour {
 		}
 		
 		Board.Instance.StartBoard();
+		nCurrentScore = 0;
 	}
 	
 	static public int rating;
@@ -390,8 +390,13 @@ public class GameManager : MonoBehaviour {
 		
 			
 		
-		// Rating is the count of active stars, 0 to 3, taken after the bonus points, and is stored
-		// only when it beats the saved one.
+		// The score, with the bonus points, and the rating, the count of active stars (0 to 3), are
+		// stored only when they beat the saved ones.
+		if(nCurrentScore > PlayerPrefs.GetInt("Level"+PlayerPrefs.GetInt("currentLevel")+"HighScore"))
+		{
+			PlayerPrefs.SetInt("Level"+PlayerPrefs.GetInt("currentLevel")+"HighScore", nCurrentScore);
+		}
+		
 		rating = 0;
 		if(star1.activeSelf)
 		{

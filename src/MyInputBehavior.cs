@@ -15,6 +15,7 @@ public class MyInputBehavior : MonoBehaviour
 		if (bCreated)
 		{
 			Destroy(gameObject);
+			return;
 		}
 		DontDestroyOnLoad(this);
 		MyInputCS.Awake();

@@ -36,7 +36,7 @@ public class NewLifeCountdown : MonoBehaviour {
 				++minutes;
 			}
 
-			for(;minutes > lifeRegenTime; minutes -= lifeRegenTime)
+			for(;minutes >= lifeRegenTime && PlayerPrefs.GetInt("UserLife") < maxRegenLives; minutes -= lifeRegenTime)
 			{
 				PlayerPrefs.SetInt("UserLife", PlayerPrefs.GetInt("UserLife") + 1);
 				lifeText.text = "" + PlayerPrefs.GetInt("UserLife");
@@ -53,8 +53,8 @@ public class NewLifeCountdown : MonoBehaviour {
 				}
 			}
 
-			minutes = lifeRegenTime - minutes;
-			timeElapsedInSeconds = 60 - timeElapsedInSeconds;
+			minutes = lifeRegenTime - minutes - (timeElapsedInSeconds > 0 ? 1 : 0);
+			timeElapsedInSeconds = (60 - timeElapsedInSeconds) % 60;
 			countdownText.text = "" + minutes + ":" + (timeElapsedInSeconds < 10 ? "0" : "") + timeElapsedInSeconds;
 		}
 	}
@@ -94,6 +94,7 @@ public class NewLifeCountdown : MonoBehaviour {
 		if (PlayerPrefs.GetInt("UserLife") >= maxRegenLives)
 			return PlayerPrefs.GetInt("UserLife");
 		
+		timeOfLifeLost = long.Parse(PlayerPrefs.GetString("TimeLifeWasLost",""+System.DateTime.Now.Ticks));
 		int timeElapsedInSeconds = (int)((System.DateTime.Now.Ticks - timeOfLifeLost) / 10000000);
 		int minutes = 0;
 		for (int i = 60; timeElapsedInSeconds >= 60 && i > 0; --i)
@@ -102,7 +103,7 @@ public class NewLifeCountdown : MonoBehaviour {
 			++minutes;
 		}
 		
-		for(;minutes > lifeRegenTime; minutes -= lifeRegenTime)
+		for(;minutes >= lifeRegenTime && PlayerPrefs.GetInt("UserLife") < maxRegenLives; minutes -= lifeRegenTime)
 		{
 			PlayerPrefs.SetInt("UserLife", PlayerPrefs.GetInt("UserLife") + 1);
 			if (PlayerPrefs.GetInt("UserLife") < maxRegenLives)

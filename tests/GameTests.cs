@@ -103,19 +103,20 @@ public class GameTests
 	[Fact]
 	public void ClearingALevelPaysOutAndShowsTheNextLevelScreen()
 	{
-		Level(1);
+		Level(1, "Level1HighScore", "100000");
 		Paint(Run);
 		foreach (int x in new[] { 0, 1, 2, 3, 4, 5, 6 })
 			for (int y = 0; y < 7; y++) Board.grid[x, y].Type = y == 0 && x < 3 ? TileType.ToClear : TileType.Done;
 		Swap(2, 0, 3, 0);
 		Assert.Equal("Level\nComplete! :D", Text("Message"));
-		int high = PlayerPrefs.GetInt("Level1HighScore");
-		Assert.True(high >= 180);
+		int high = ScoresManager.Score;	// with the first of the 19 moves' bonus
+		Assert.True(high >= 180 + 2000);
 		Assert.Equal(6, PlayerPrefs.GetInt("UserLife"));
 		Assert.Equal(1, PlayerPrefs.GetInt("Level2Unlocked"));
 		Wait(11);
-		Assert.Equal(high + 19 * 2000, ScoresManager.Score);
+		Assert.Equal(high + 18 * 2000, ScoresManager.Score);
 		Assert.Equal(3, PlayerPrefs.GetInt("Level1Rating"));
+		Assert.Equal(100000, PlayerPrefs.GetInt("Level1HighScore"));
 		Assert.True(Shown("NextLevel"));
 		Assert.Equal(1f, Get<SetStarColors>("Stars").star3.material.color.a);
 
@@ -145,15 +146,25 @@ public class GameTests
 			Assert.Equal(lives > 1, Shown("GameOver"));
 			Assert.Equal(lives == 1, Shown("GameOverNoLife"));
 		}
-		Level(1);
+		// Lost half an hour after the menu opened: the life is not given back at once.
+		Level(1, "TimeLifeWasLost", "" + System.DateTime.Now.AddMinutes(-30).Ticks);
 		Board.Instance.nMoves = 1;
 		Paint(Run);
 		Swap(2, 0, 3, 0);
 		Wait(0.6f);
+		Assert.Equal(4, PlayerPrefs.GetInt("UserLife"));
 		Send("Retry", "TimedFunction");
 		Wait(0.6f);
 		Assert.False(Shown("GameOver"));
 		Assert.Equal(20, Board.Instance.nMoves);
+
+		// The retry's score alone, with its bonus, is the high score.
+		Paint(Run);
+		for (int x = 0; x < 7; x++)
+			for (int y = 0; y < 7; y++) Board.grid[x, y].Type = TileType.Done;
+		Swap(2, 0, 3, 0);
+		Wait(11);
+		Assert.Equal(ScoresManager.Score, PlayerPrefs.GetInt("Level1HighScore"));
 	}
 
 	[Fact]
@@ -174,6 +185,13 @@ public class GameTests
 		Assert.Contains("[ads]", Output(() => Send("Menu", "TimedFunction")));
 		Wait(0.6f);
 		Assert.Equal("menu", Engine.scene);
+
+		// Back in a level, its message is cleared on time though the last one was cut short.
+		Send("Menu", "ToLevelSelect");
+		Send("1", "LevelSelected");
+		Send("Play", "TimedFunction");
+		Wait(7.2f);
+		Assert.Equal("", Text("Message"));
 	}
 
 	[Fact]

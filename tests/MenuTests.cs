@@ -74,23 +74,23 @@ public class MenuTests
 	[Fact]
 	public void LivesCountDownAndRegenerateFasterWithLifeRegen()
 	{
-		string ago = "" + DateTime.Now.AddMinutes(-25).Ticks;
+		string ago = "" + DateTime.Now.AddMinutes(-25.5).Ticks;
 		Load("menu", "UserLife", "3");
 		PlayerPrefs.SetString("TimeLifeWasLost", ago);
 		Engine.LoadScene("menu");
 		Wait(1.1f);
 		Assert.Equal(4, PlayerPrefs.GetInt("UserLife"));
 		Assert.Equal("4", Text("LifeCount"));
-		Assert.StartsWith("15:", Text("Countdown"));
+		Assert.StartsWith("14:", Text("Countdown"));
 
-		// With LifeRegen a life comes every 5 minutes: 8 minutes give one.
-		PlayerPrefs.SetInt("UserLife", 3);
+		// With LifeRegen a life comes every 5 minutes, up to the most: 16 minutes give one life short.
+		PlayerPrefs.SetInt("UserLife", 4);
 		PlayerPrefs.SetInt("LifeRegen", 1);
-		PlayerPrefs.SetString("TimeLifeWasLost", "" + DateTime.Now.AddMinutes(-8).Ticks);
+		PlayerPrefs.SetString("TimeLifeWasLost", "" + DateTime.Now.AddMinutes(-16).Ticks);
 		Engine.LoadScene("menu");
 		Frame();
 		Send("Lives", "SetupLifes");
-		Assert.Equal("4", Text("LifeCount"));
+		Assert.Equal("5", Text("LifeCount"));
 	}
 
 	[Fact]

@@ -95,16 +95,19 @@ public class ServiceTests
 	}
 
 	[Fact]
-	public void FacebookLogsInOnTheFirstPressAndThreeInvitesGiveALife()
+	public void FacebookLogsInOnTheFirstPressForAGiftedLifeAndThreeInvitesGiveALife()
 	{
 		Load("menu");
+		Engine.LoadScene("menu");
+		Frame();
 		string output = Output(() => Send("Facebook", "ShowFacebook"));
 		Assert.Contains("[social] log-in", output);
 		Assert.Contains("[social] invite", output);
+		Assert.Equal(6, PlayerPrefs.GetInt("UserLife"));
 		Assert.DoesNotContain("log-in", Output(() => Send("Facebook", "ShowFacebook")));
 		Send("Facebook", "ShowFacebook");
-		Assert.Equal(6, PlayerPrefs.GetInt("UserLife"));
-		Assert.Equal("6", Text("LifeCount"));
+		Assert.Equal(7, PlayerPrefs.GetInt("UserLife"));
+		Assert.Equal("7", Text("LifeCount"));
 		Assert.Contains("FB request Send", Output(() => Send("Facebook", "GiftLife")));
 		Assert.Contains("FB request AskFor", Output(() => Send("Facebook", "AskLife")));
 	}

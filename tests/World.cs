@@ -20,7 +20,6 @@ static class World
 
 	// What a new process starts with: the game's statics that outlive a scene.
 	static readonly (Type, string, object)[] statics = {
-		(typeof(GameManager), "bShowingMessage", false), (typeof(GameManager), "bIgnoreLastMessage", false),
 		(typeof(AdHandler), "bCreated", false), (typeof(AdHandler), "interval", 12), (typeof(MyInputBehavior), "bCreated", false),
 		(typeof(Facebook2), "bInit", false), (typeof(Facebook2), "bInited", false), (typeof(NewLifeCountdown), "lifeRegenTime", 20) };
 
@@ -29,11 +28,11 @@ static class World
 		foreach (GameObject go in Engine.objects.ToArray()) UnityEngine.Object.DestroyImmediate(go);
 		foreach ((Type type, string name, object value) in statics)
 			type.GetField(name, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).SetValue(null, value);
-		Soomla.Profile.ProfileEvents.OnLoginFinished = null;
-		Soomla.Profile.ProfileEvents.OnInviteFinished = null;
 		Unibiller.completeForTests = false;
 		PlayerPrefs.DeleteAll();
-		for (int i = 0; i < prefs.Length; i += 2) PlayerPrefs.SetInt(prefs[i], int.Parse(prefs[i + 1]));
+		for (int i = 0; i < prefs.Length; i += 2)
+			if (int.TryParse(prefs[i + 1], out int n)) PlayerPrefs.SetInt(prefs[i], n);
+			else PlayerPrefs.SetString(prefs[i], prefs[i + 1]);
 		Time.timeScale = 1;
 		UnityEngine.Random.InitState(3);
 		Engine.LoadScene(scene);
