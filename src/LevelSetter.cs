@@ -5,13 +5,13 @@ public MenuManager target;
 	// Use this for initialization
 	void Start () {
 		
-		bool locked =true;
+		bool unlocked =true;
 		// The object's name must be the level number used in the key; anything but 1 shows the red
 		// style.
 		if(PlayerPrefs.GetInt("Level"+ gameObject.name+"Unlocked") != 1)
-			locked= false;
+			unlocked= false;
 		
-		if(!locked)
+		if(!unlocked)
 		{
 			gameObject.GetComponentInChildren<UISprite>().color=Color.red;
 			gameObject.GetComponent<UIButton>().hover = Color.red; 
@@ -31,15 +31,15 @@ public MenuManager target;
 		UILabel text = gameObject.GetComponentInChildren<UILabel>();
 		// The label text must be an integer, or int.Parse throws. A level whose key is 0 or
 		// missing only vibrates.
-		int row = int.Parse(text.text);
-		if(PlayerPrefs.GetInt("Level"+row+"Unlocked") == 0)
+		int level = int.Parse(text.text);
+		if(PlayerPrefs.GetInt("Level"+level+"Unlocked") == 0)
 		{
 			Handheld.Vibrate();
 			return;
 		}
 		// Both are set because GameManager.Start reads currentLevel to pick the board.
-		Board.BoardNumber =row;
-		PlayerPrefs.SetInt("currentLevel",row);
+		Board.BoardNumber =level;
+		PlayerPrefs.SetInt("currentLevel",level);
 		target.LevelInfo ();
 	}
 }
