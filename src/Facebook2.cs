@@ -50,7 +50,7 @@ public class Facebook2 : MonoBehaviour
 
 		numberUsersInvited = PlayerPrefs.GetInt("UsersInvited");
 
-		ProfileEvents.OnInviteFinished += onInviteFinished = (Provider UserProfile, string name, List<string> peoples, string other) => {
+		ProfileEvents.OnInviteFinished += onInviteFinished = (Provider provider, string name, List<string> peoples, string other) => {
 			numberUsersInvited++;
 
 			if (numberUsersInvited >= 3)
@@ -68,7 +68,7 @@ public class Facebook2 : MonoBehaviour
 			SoomlaProfile.Initialize();
 		}
 
-		ProfileEvents.OnGetContactsFinished += onGetContactsFinished = (provid, profileList, other)=>{
+		ProfileEvents.OnGetContactsFinished += onGetContactsFinished = (provider, profileList, other)=>{
 			
 			userProfile = profileList;
 			
