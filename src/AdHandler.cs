@@ -148,7 +148,7 @@ public class AdHandler : MonoBehaviour {
 	/// <summary>
 	/// Fires for every completed Chartboost rewarded video, whatever the location or reward amount.
 	/// </summary>
-	private void HandledidCompleteRewardedVideo(CBLocation arg1, int arg2) {
+	private void HandledidCompleteRewardedVideo(CBLocation location, int reward) {
 		OnV4VCWatched ();
 	}
 	
@@ -459,8 +459,8 @@ public class AdHandler : MonoBehaviour {
 	private static bool isTablet () {
 		// Computes the diagonal in inches. 720x1280 at 320 dpi gives 2.25 by 4, about 4.6, so not
 		// a tablet. A reported dpi of 0 divides to infinity and returns true.
-		float screenHeight = (float)(UnityEngine.Screen.height) / UnityEngine.Screen.dpi;
-		float screenWidth = (float)(UnityEngine.Screen.width) / UnityEngine.Screen.dpi;
+		float screenHeight = UnityEngine.Screen.height / UnityEngine.Screen.dpi;
+		float screenWidth = UnityEngine.Screen.width / UnityEngine.Screen.dpi;
 		float screenDiag = Mathf.Sqrt ((screenHeight * screenHeight) + (screenWidth * screenWidth));
 		if (screenDiag > 6) {
 			return true;
