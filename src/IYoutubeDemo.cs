@@ -15,7 +15,7 @@ public class IYoutubeDemo : MonoBehaviour {
 
     void Start () {
         // Subscribes in Start, so m_youtubeDel must be assigned before this object starts.
-        m_youtubeDel.MPMoviePlaybackStateCallback += new System.Action<IYoutubeDelegate.MPMoviePlaybackState>(YoutubeCallback);
+        m_youtubeDel.MPMoviePlaybackStateCallback += YoutubeCallback;
     }
 
     void YoutubeCallback (IYoutubeDelegate.MPMoviePlaybackState state) {
@@ -65,9 +65,9 @@ public class IYoutubeDemo : MonoBehaviour {
     }
 
     float GetWidthByRatio(float ratio) {
-        return ((float)Screen.width / m_overrideWidth) * ratio;
+        return (Screen.width / m_overrideWidth) * ratio;
     }
     float GetHeightByRatio(float ratio) {
-        return ((float)Screen.height / m_overrideHeight) * ratio;
+        return (Screen.height / m_overrideHeight) * ratio;
     }
 }
