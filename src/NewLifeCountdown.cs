@@ -28,7 +28,7 @@ public class NewLifeCountdown : MonoBehaviour {
 
 		if (bShouldShow)
 		{
-			int timeElapsedInSeconds = (int)((System.DateTime.Now.Ticks - timeOfLifeLost) / 10000000);
+			int timeElapsedInSeconds = (int)((System.DateTime.Now.Ticks - timeOfLifeLost) / System.TimeSpan.TicksPerSecond);
 			int minutes = 0;
 			for (int i = 60; timeElapsedInSeconds >= 60 && i > 0; --i)
 			{// 60 is a pretty good cap to not get landslided
@@ -42,7 +42,7 @@ public class NewLifeCountdown : MonoBehaviour {
 				lifeText.text = "" + PlayerPrefs.GetInt("UserLife");
 				if (PlayerPrefs.GetInt("UserLife") < maxRegenLives)
 				{
-					timeOfLifeLost += ((long)(lifeRegenTime * 60 * 10000000L));
+					timeOfLifeLost += lifeRegenTime * 60 * System.TimeSpan.TicksPerSecond;
 					PlayerPrefs.SetString("TimeLifeWasLost",""+timeOfLifeLost);
 					
 				}
@@ -95,7 +95,7 @@ public class NewLifeCountdown : MonoBehaviour {
 			return PlayerPrefs.GetInt("UserLife");
 		
 		timeOfLifeLost = long.Parse(PlayerPrefs.GetString("TimeLifeWasLost",""+System.DateTime.Now.Ticks));
-		int timeElapsedInSeconds = (int)((System.DateTime.Now.Ticks - timeOfLifeLost) / 10000000);
+		int timeElapsedInSeconds = (int)((System.DateTime.Now.Ticks - timeOfLifeLost) / System.TimeSpan.TicksPerSecond);
 		int minutes = 0;
 		for (int i = 60; timeElapsedInSeconds >= 60 && i > 0; --i)
 		{// 60 is a pretty good cap to not get landslided
@@ -108,7 +108,7 @@ public class NewLifeCountdown : MonoBehaviour {
 			PlayerPrefs.SetInt("UserLife", PlayerPrefs.GetInt("UserLife") + 1);
 			if (PlayerPrefs.GetInt("UserLife") < maxRegenLives)
 			{
-				timeOfLifeLost += ((long)(lifeRegenTime * 60 * 10000000L));
+				timeOfLifeLost += lifeRegenTime * 60 * System.TimeSpan.TicksPerSecond;
 				PlayerPrefs.SetString("TimeLifeWasLost",""+timeOfLifeLost);
 				
 			}
