@@ -25,14 +25,14 @@ public class Tutorial : MonoBehaviour
     public void Level1()
     {
         tutorial.GetComponent<TweenPosition>().enabled = true;
-        tutorialLBL.GetComponent<UILabel>().text = "Welcome to Fenratia Crush, slide my jewels here to make a match!";
+        tutorialLBL.text = "Welcome to Fenratia Crush, slide my jewels here to make a match!";
     }
 
     public void Level2()
     {
         tutorial.SetActive(true);
         tutorial.GetComponent<TweenPosition>().enabled = true;
-        tutorialLBL.GetComponent<UILabel>().text = "Combine 4 like tiles and get a special heart piece! Try matching a heart to see what happens!";
+        tutorialLBL.text = "Combine 4 like tiles and get a special heart piece! Try matching a heart to see what happens!";
         StartCoroutine(YieldLevel2());
     }
     IEnumerator YieldLevel2()
@@ -44,7 +44,6 @@ public class Tutorial : MonoBehaviour
         if(Board.hintActive)
         {
             print ("level 2, ACTIVATE!");
-            GameObject objToSpawn = null;
             // The colour is read before the old piece is destroyed, so the special piece keeps the
             // colour of the piece it replaces.
             PieceColour eColor = Board.PlayingPieces[(int)Board.specialSwap.x, (int)Board.specialSwap.y].Type;
@@ -60,7 +59,7 @@ public class Tutorial : MonoBehaviour
 
             if (Board.PlayingPieces[(int)Board.specialSwap.x, (int)Board.specialSwap.y] == null)
             {
-                Board.PlayingPieces[(int)Board.specialSwap.x, (int)Board.specialSwap.y] = new PlayingPiece(objToSpawn, eColor);
+                Board.PlayingPieces[(int)Board.specialSwap.x, (int)Board.specialSwap.y] = new PlayingPiece(null, eColor);
             }
             Board.PlayingPieces[(int)Board.specialSwap.x, (int)Board.specialSwap.y].Selected = false;
             // Scaled to 1.5 so the special piece stands out from the normal pieces.
@@ -78,7 +77,7 @@ public class Tutorial : MonoBehaviour
     {
         tutorial.SetActive(true);
         tutorial.GetComponent<TweenPosition>().enabled = true;
-        tutorialLBL.GetComponent<UILabel>().text = "Combine 5 like tiles and get an EXPLOSION piece! Try matching it with any color to see what happens!";
+        tutorialLBL.text = "Combine 5 like tiles and get an EXPLOSION piece! Try matching it with any color to see what happens!";
         StartCoroutine(YieldLevel3());
     }
 
@@ -104,7 +103,7 @@ public class Tutorial : MonoBehaviour
     {
         tutorial.SetActive(true);
         tutorial.GetComponent<TweenPosition>().enabled = true;
-        tutorialLBL.GetComponent<UILabel>().text = "You have to make matches to clear the tiles in this type of level. When you make a match the tile changes. Clear them all to complete the level!";
+        tutorialLBL.text = "You have to make matches to clear the tiles in this type of level. When you make a match the tile changes. Clear them all to complete the level!";
     }
 
     void Update()
