@@ -83,7 +83,7 @@ public class MenuTests
 		Assert.Equal("4", Text("LifeCount"));
 		Assert.StartsWith("14:", Text("Countdown"));
 
-		// With LifeRegen a life comes every 5 minutes, up to the most: 16 minutes give a player one short only that one.
+		// With LifeRegen a life comes every 5 minutes but never past the cap: 16 minutes give a player one life short just that one.
 		PlayerPrefs.SetInt("UserLife", 4);
 		PlayerPrefs.SetInt("LifeRegen", 1);
 		PlayerPrefs.SetString("TimeLifeWasLost", "" + DateTime.Now.AddMinutes(-16).Ticks);
